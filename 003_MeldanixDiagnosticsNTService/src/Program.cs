@@ -86,6 +86,7 @@ namespace Meldanix.Diagnostics.NTService
             }
 
             builder.UseConfiguration(configurationjson)
+                .ConfigureAppConfiguration(config => config.AddConfiguration(configurationjson))
                 .UseStartup<Startup>()
                 .ConfigureLogging((hostingContext, logging) => logging.UseMeldanixLogging(hostingContext.Configuration, Constants.FORWARDER_PROFILE));
 
