@@ -643,7 +643,7 @@ namespace Meldanix.Diagnostics.DebugConsole
             detailViewToolStripMenuItem.Enabled = enable;
         }
 
-        private long GetIndexForTimestamp(DateTimeOffset timestamp, int uniqueId)
+        internal static long GetIndexForTimestamp(DateTimeOffset timestamp, int uniqueId)
         {
             return _timeStampIndex.SequenceNumber(timestamp, uniqueId);
         }
@@ -889,14 +889,15 @@ namespace Meldanix.Diagnostics.DebugConsole
                                 enableDetailViewOption,
                                 GetIndexForTimestamp);
                             ult.IsVisible = true;
+                            // The placeholder label is hidden and the tab control shown only once
+                            // the first profile tab exists, before the tab is added: Mono shows
+                            // a page's grid only if the control was visible when pages were added.
+                            labelMessagesInfo.Visible = false;
+                            tabControl.Visible = true;
                             _tabManager.AddDiagnosticsTab(ult);
                             // Add throws on a duplicate key. The lookup above must therefore use
                             // the same trimmed token.
                             _tokenToTab.Add((string) token, ult);
-                            // The placeholder label is hidden and the tab control shown only once
-                            // the first profile tab exists.
-                            labelMessagesInfo.Visible = false;
-                            tabControl.Visible = true;
                         }
                         ));
 
@@ -1079,7 +1080,7 @@ namespace Meldanix.Diagnostics.DebugConsole
         {
             return new SaveFileDialog
             {
-                Filter = string.Format("{0} (*.xml)|*.xml", Strings.GetString("STR_FILEFILTERXML")),
+                Filter = Strings.GetString("STR_FILEFILTERXML"),
                 FilterIndex = 0,
                 RestoreDirectory = true,
                 FileName = stripPathCharacters(defaultFilename),
@@ -1092,7 +1093,7 @@ namespace Meldanix.Diagnostics.DebugConsole
         {
             return new SaveFileDialog
             {
-                Filter = string.Format("{0} (*.xml)|*.xml", Strings.GetString("STR_FILEFILTERXML")),
+                Filter = Strings.GetString("STR_FILEFILTERXML"),
                 FilterIndex = 0,
                 RestoreDirectory = true,
                 FileName =
@@ -2676,8 +2677,9 @@ namespace Meldanix.Diagnostics.DebugConsole
         {
             DialogResult dialogResult = DialogResult.OK;
             Uri uriResult;
-            // create and validate the URL
-            while (prompt || !Uri.TryCreate(address + "/forwarderHub", UriKind.Absolute, out uriResult))
+            // create and validate the URL; on Mono a bare "/forwarderHub" (no address) is an
+            // absolute file URI, so a file URI counts as invalid too
+            while (prompt || !Uri.TryCreate(address + "/forwarderHub", UriKind.Absolute, out uriResult) || uriResult.IsFile)
             {
                 // use the saved URL if the one passed in was blank
                 if (string.IsNullOrWhiteSpace(address))

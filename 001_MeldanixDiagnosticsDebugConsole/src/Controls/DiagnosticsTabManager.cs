@@ -88,9 +88,16 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
         /// </summary>
         public void SortTabs()
         {
-            // ArrayList.Adapter wraps the TabPages collection so it can be sorted in place with
-            // the tab comparer, then VisiblePosition is renumbered 0..n-1 to match the new order.
-            ArrayList.Adapter(_tabControl.TabPages).Sort(new BaseDiagnosticsTab.Comparer());
+            // The pages are sorted in a copy with the tab comparer and put back in that order
+            // (Mono's TabPages indexer drops a page it is given while the control already holds
+            // it); the selected page is selected again. Then VisiblePosition is renumbered 0..n-1
+            // to match the new order.
+            System.Windows.Forms.TabPage selected = _tabControl.SelectedTab;
+            ArrayList pages = new ArrayList(_tabControl.TabPages);
+            pages.Sort(new BaseDiagnosticsTab.Comparer());
+            _tabControl.TabPages.Clear();
+            _tabControl.TabPages.AddRange( (System.Windows.Forms.TabPage[])pages.ToArray( typeof( System.Windows.Forms.TabPage ) ) );
+            _tabControl.SelectedTab = selected;
 
             for( var x = 0; x < _tabControl.TabPages.Count; x++ )
             {
@@ -127,9 +134,13 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
             int secondTabPageIndex = _tabControl.TabPages.IndexOf( tp2 );
 
             // Both indexes are read before either assignment, so the second write still targets
-            // the original slot of tp2.
-            _tabControl.TabPages[firstTabPageIndex] = tp2;
-            _tabControl.TabPages[secondTabPageIndex] = tp1;
+            // the original slot of tp2. The swap is made in a copy that is put back, as Mono's
+            // TabPages indexer drops a page it is given while the control already holds it.
+            ArrayList pages = new ArrayList(_tabControl.TabPages);
+            pages[firstTabPageIndex] = tp2;
+            pages[secondTabPageIndex] = tp1;
+            _tabControl.TabPages.Clear();
+            _tabControl.TabPages.AddRange( (System.Windows.Forms.TabPage[])pages.ToArray( typeof( System.Windows.Forms.TabPage ) ) );
 
             ( (BaseDiagnosticsTab)tp1 ).Position = secondTabPageIndex;
             ( (BaseDiagnosticsTab)tp2 ).Position = firstTabPageIndex;

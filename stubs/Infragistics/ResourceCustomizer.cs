@@ -1,0 +1,8 @@
+// Stand-in for the control suite's resource customizer (namespace Infragistics.Shared), which
+// part 002 creates once per assembly; the project calls nothing on it but its constructor.
+namespace Infragistics.Shared
+{
+    public class ResourceCustomizer
+    {
+    }
+}
