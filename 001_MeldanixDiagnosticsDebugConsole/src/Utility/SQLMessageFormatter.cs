@@ -146,6 +146,8 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility
                             statement.NewLine();
                             statement.Write(multiWordStatement, false);
                             statement.NewLine();
+                            // Skips the words written with the first.
+                            i += multiWordStatement.Split(Space).Length - 1;
                         }
                         else
                         {
@@ -164,6 +166,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility
                             statement.Write(LeftOuterJoin, false);
                             // Skips the two following words.
                             i += 2;
+                            continue;
                         }
 
                         statement.Write(word, false);
@@ -198,7 +201,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility
         /// </summary>
         private static bool SearchForward(string[] words, string compare, int index)
         {
-            StringBuilder sb = new StringBuilder(words[index]);
+            StringBuilder sb = new StringBuilder();
 
             while(index < words.Length && sb.Length < compare.Length)
             {
@@ -206,7 +209,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility
                 ++index;
             }
         
-            return string.Equals(compare, sb.ToString(), StringComparison.OrdinalIgnoreCase);
+            return string.Equals(compare, sb.ToString().TrimEnd(), StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
