@@ -17,14 +17,15 @@ namespace Meldanix.Diagnostics.DebugConsole
         public List<TabSetting> TabSettings { get; set; }
 
         /// <summary>
-        /// Returns the same setting for a name each time, made on first use.
+        /// Returns the same setting for a name each time, made on first use; a new tab is placed
+        /// after the tabs known so far.
         /// </summary>
         public TabSetting GetTabSetting(string name)
         {
             TabSetting setting = TabSettings.Find(t => t.Name == name);
             if (setting == null)
             {
-                setting = new TabSetting { Name = name };
+                setting = new TabSetting { Name = name, Position = TabSettings.Count };
                 TabSettings.Add(setting);
             }
 
