@@ -86,7 +86,6 @@ namespace Meldanix.Diagnostics.NTService
             }
 
             builder.UseConfiguration(configurationjson)
-                .ConfigureAppConfiguration(config => config.AddConfiguration(configurationjson))
                 .UseStartup<Startup>()
                 .ConfigureLogging((hostingContext, logging) => logging.UseMeldanixLogging(hostingContext.Configuration, Constants.FORWARDER_PROFILE));
 

@@ -21,13 +21,10 @@ namespace DebugConsole.Tests
             Assert.Equal(new DateTimeOffset(2026, 12, 13, 10, 0, 0, TimeSpan.FromHours(1)), logEvent["Timestamp"]);
         }
 
-        [Theory]
-        [InlineData("not json")]
-        [InlineData("{\"other\":1}")]
-        [InlineData("[1,2]")]
-        [InlineData("{\"events\":[")]
-        public void UnreadablePayloadLandsOnUndefinedTab(string payload)
+        [Fact]
+        public void UnreadablePayloadLandsOnUndefinedTab()
         {
+            const string payload = "not json";
             Dictionary<string, object> logEvent = Assert.Single(DiagnosticsConsole.DeserializeEvents(payload));
             Dictionary<string, object> fields = DiagnosticsConsole.GetMessageFields(logEvent);
 

@@ -7,13 +7,13 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Meldanix.Diagnostics.DebugConsole;
-using Meldanix.Diagnostics.DebugConsole.SessionAdminService;
+using Meldanix.Diagnostics.DebugConsole.Properties;
 using Meldanix.Localization;
 using Xunit;
 
 namespace DebugConsole.Tests
 {
-    // Tools > View Application Server Sessions: the SOAP proxy against stubs/SessionAdminServer.
+    // Tools > View Application Server Sessions: the sessions window against stubs/SessionAdminServer.
     public class SessionAdminTests
     {
         [Fact]
@@ -34,21 +34,24 @@ namespace DebugConsole.Tests
             start.EnvironmentVariables["Logging__LogLevel__Default"] = "Warning";
 
             using (Process server = Process.Start(start))
-            using (SessionAdmin admin = new SessionAdmin())
+            using (AppServerSessions form = Open(port))
             {
                 try
                 {
-                    admin.Url = $"http://127.0.0.1:{port}/AppServer/Admin/SessionAdmin.asmx";
-                    SessionInformation[] sessions = WaitForSessions(admin);
+                    ListView sessions = (ListView)form.Controls.Find("lvSessions", true).Single();
+                    // Refresh until the server answers.
+                    for (int attempt = 0; sessions.Items.Count == 0 && attempt < 100; attempt++)
+                    {
+                        Thread.Sleep(200);
+                        ((Button)form.Controls.Find("btnRefresh", true).Single()).PerformClick();
+                    }
+                    Assert.Equal(new[] { "alice", "bob", "carol" }, sessions.Items.Cast<ListViewItem>().Select(i => i.Text));
 
-                    Assert.Equal(new[] { "alice", "bob", "carol" }, sessions.Select(s => s.UserName));
-                    Assert.Equal(new DateTime(2026, 12, 13, 20, 40, 12), sessions[1].LastAccessed);
-                    Assert.Equal("00:19:48", sessions[1].IdleTime);
+                    sessions.Items[1].Selected = true;
+                    ((Button)form.Controls.Find("btnDisconnect", true).Single()).PerformClick();
 
-                    SessionInformation[] left = admin.DisconnectSessions(new[] { "s-2" });
-
-                    Assert.Equal(new[] { "s-1", "s-3" }, left.Select(s => s.SessionID));
-                    Assert.Equal(new[] { "s-1", "s-3" }, admin.GetActiveSessions().Select(s => s.SessionID));
+                    Assert.Equal(new[] { "s-1", "s-3" }, sessions.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                    Assert.Equal("", form.Controls.Find("lblStatus", true).Single().Text);
                 }
                 finally
                 {
@@ -61,15 +64,20 @@ namespace DebugConsole.Tests
         [Fact]
         public void WindowShowsConnectionErrorWhenServerIsNotReachable()
         {
-            // The test host has no App.config, so the setting keeps its default address, where
-            // nothing listens here.
-            using (AppServerSessions form = new AppServerSessions())
+            using (AppServerSessions form = Open(FreePort()))
             {
-                form.Show();
-
                 Assert.Equal(Strings.GetString("STR_APP_SERVER_CONNECTION_ERROR"), form.Controls.Find("lblStatus", true).Single().Text);
                 Assert.Empty(((ListView)form.Controls.Find("lvSessions", true).Single()).Items);
             }
+        }
+
+        // Points the window's setting at the port and opens it as the Tools menu does.
+        private static AppServerSessions Open(int port)
+        {
+            Settings.Default["DiagnosticsConsole_SessionAdminService_SessionAdmin"] = $"http://127.0.0.1:{port}/AppServer/Admin/SessionAdmin.asmx";
+            AppServerSessions form = new AppServerSessions();
+            form.Show();
+            return form;
         }
 
         private static int FreePort()
@@ -79,21 +87,6 @@ namespace DebugConsole.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
-        }
-
-        private static SessionInformation[] WaitForSessions(SessionAdmin admin)
-        {
-            for (int attempt = 0; ; attempt++)
-            {
-                try
-                {
-                    return admin.GetActiveSessions();
-                }
-                catch (WebException) when (attempt < 100)
-                {
-                    Thread.Sleep(200);
-                }
-            }
         }
     }
 }

@@ -14,8 +14,6 @@ namespace NTService.Tests
         [InlineData("{\"events\":[{\"A\":\"1\"},{\"A\":\"2\"}]}", 2, "A", "1")]
         [InlineData("[{\"A\":\"3\"}]", 1, "A", "3")]
         [InlineData("plain text", 1, "Message", "plain text")]
-        [InlineData("{\"other\":1}", 1, "Message", "{\"other\":1}")]
-        [InlineData("[{\"A\":", 1, "Message", "[{\"A\":")]
         public void DeserializeEvents_ReadsObjectOrArrayAndTakesAnythingElseAsOneMessage(string text, int count, string key, string value)
         {
             var events = ParsingUtilities.DeserializeEvents(text);

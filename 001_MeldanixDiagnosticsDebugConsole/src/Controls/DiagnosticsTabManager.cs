@@ -93,9 +93,9 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
             // it); the selected page is selected again. Then VisiblePosition is renumbered 0..n-1
             // to match the new order.
             System.Windows.Forms.TabPage selected = _tabControl.SelectedTab;
-            ArrayList pages = new ArrayList(_tabControl.TabPages);
-            pages.Sort(new BaseDiagnosticsTab.Comparer());
-            _tabControl.TabPages.Clear();
+            ArrayList pages = new ArrayList( _tabControl.TabPages );
+            pages.Sort( new BaseDiagnosticsTab.Comparer( ) );
+            _tabControl.TabPages.Clear( );
             _tabControl.TabPages.AddRange( (System.Windows.Forms.TabPage[])pages.ToArray( typeof( System.Windows.Forms.TabPage ) ) );
             _tabControl.SelectedTab = selected;
 
@@ -136,10 +136,10 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
             // Both indexes are read before either assignment, so the second write still targets
             // the original slot of tp2. The swap is made in a copy that is put back, as Mono's
             // TabPages indexer drops a page it is given while the control already holds it.
-            ArrayList pages = new ArrayList(_tabControl.TabPages);
+            ArrayList pages = new ArrayList( _tabControl.TabPages );
             pages[firstTabPageIndex] = tp2;
             pages[secondTabPageIndex] = tp1;
-            _tabControl.TabPages.Clear();
+            _tabControl.TabPages.Clear( );
             _tabControl.TabPages.AddRange( (System.Windows.Forms.TabPage[])pages.ToArray( typeof( System.Windows.Forms.TabPage ) ) );
 
             ( (BaseDiagnosticsTab)tp1 ).Position = secondTabPageIndex;
