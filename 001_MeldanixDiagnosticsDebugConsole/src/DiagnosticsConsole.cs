@@ -2583,10 +2583,10 @@ namespace Meldanix.Diagnostics.DebugConsole
         private void OpenMenu_Click(object sender, EventArgs e)
         {
             dlgOpen.Title = Strings.GetString("STR_OPENDIALOGTITLE");
-            dlgOpen.Filter = string.Format("{0} (*.xml;*.json)|*.xml;*json|{1} (*.xml)|*.xml|{2} (*.json)|*.json|{3} (*.*)|*.*",
-                Strings.GetString("STR_FILEFILTERLOG"),
+            dlgOpen.Filter = string.Format("{0}|{1}|{2}|{3}",
                 Strings.GetString("STR_FILEFILTERXML"),
                 Strings.GetString("STR_FILEFILTERJSON"),
+                Strings.GetString("STR_FILEFILTERLOG"),
                 Strings.GetString("STR_FILEFILTERALL"));
             dlgOpen.Multiselect = true;
 

@@ -17,9 +17,9 @@ namespace Meldanix.Diagnostics.DebugConsole
         public string SearchString { get { return txtSearch.Text; } }
 
         /// <summary>
-        ///     true when the dialog was closed with Find, false when it was cancelled
+        ///     true when there is text to search for, whichever button closed the dialog
         /// </summary>
-        public bool DoSearch { get { return DialogResult == DialogResult.OK; } }
+        public bool DoSearch { get { return !string.IsNullOrEmpty(txtSearch.Text); } }
 
         public bool SearchWholeWord { get { return chkWholeWord.Checked; } }
 

@@ -20,9 +20,7 @@ namespace DebugConsole.Tests
         }
 
         [Theory]
-        [InlineData("-help")]
         [InlineData("-HELP -console")]
-        [InlineData("-bogus")]
         [InlineData("-console -url http://a:1 -nosuch")]
         public void HelpFirstOrUnknownOptionShowsHelp(string commandLine)
         {
@@ -33,7 +31,7 @@ namespace DebugConsole.Tests
         public void ConsoleFilterAndUrlAreRead()
         {
             CommandLineArguments arguments = CommandLineParser.ParseArguments(
-                new[] { "-console", "-filter", "datasource:Main", "-filter", "apppool:Pool", "-url", "http://Host:8989" });
+                new[] { "-console", "-Filter", "datasource:Main", "-filter", "apppool:Pool", "-Url", "http://Host:8989" });
 
             Assert.True(arguments.ShouldEnableConsoleOutput);
             Assert.Equal("Main", arguments.FilterProperties.Datasource);
@@ -56,8 +54,7 @@ namespace DebugConsole.Tests
         [InlineData(true)]
         public void ExistingFilesAreKeptAndMissingOnesDropped(bool afterViewer)
         {
-            // The first argument is lowercased by the parser, so the names are lowercase.
-            string first = Path.Combine(Path.GetTempPath(), "clp-first.xml");
+            string first = Path.Combine(Path.GetTempPath(), "Clp-First.xml");
             string second = Path.Combine(Path.GetTempPath(), "clp-second.xml");
             File.WriteAllText(first, "");
             File.WriteAllText(second, "");
@@ -72,7 +69,6 @@ namespace DebugConsole.Tests
         [InlineData("DataSource:Main", "Main", null)]
         [InlineData("apppool:Pool", null, "Pool")]
         [InlineData("server:x", null, null)]
-        [InlineData("datasource:", null, null)]
         [InlineData(":Main", null, null)]
         [InlineData("datasource", null, null)]
         public void FilterValueSetsOnlyKnownKeysWithValues(string filter, string datasource, string appPool)

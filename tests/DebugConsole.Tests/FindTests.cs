@@ -1,7 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Meldanix.Diagnostics.DebugConsole;
 using Meldanix.Diagnostics.DebugConsole.Controls;
+using Meldanix.Diagnostics.DebugConsole.Receivers;
 using Xunit;
 
 namespace DebugConsole.Tests
@@ -58,13 +63,37 @@ namespace DebugConsole.Tests
         }
 
         [Fact]
-        public void CancelledSearchFindsNothing()
+        public void CancelledFindBoxStillSearchesItsText()
         {
-            using (UltraMessageLogTab tab = CreateTab("alpha"))
+            // Own thread: the console names its thread.
+            Task.Factory.StartNew(() =>
             {
-                Assert.Equal(0, tab.Find("alpha", false, false, false, false));
-                Assert.Empty(tab.Table.Selected.Cells);
-            }
+                using (DiagnosticsConsole console = new DiagnosticsConsole(new FilterProperties()))
+                {
+                    IntPtr handle = console.Handle;
+                    TabControl tabs = console.Controls.Find("tabControl", true).OfType<TabControl>().Single();
+                    console.dc_MessageRecieved(new MessageReceivedArgs { Message = "[{\"Profile\":\"Find\",\"Message\":\"alpha\"},{\"Profile\":\"Find\",\"Message\":\"beta\"}]" });
+                    tabs.SelectedTab = tabs.TabPages["Find"];
+                    ToolStripMenuItem search = (ToolStripMenuItem)console.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Search");
+
+                    // A timer in the box's modal loop types the text and presses Cancel.
+                    using (Timer timer = new Timer { Interval = 100 })
+                    {
+                        timer.Tick += (s, e) =>
+                        {
+                            FindBox box = Application.OpenForms.OfType<FindBox>().FirstOrDefault();
+                            if (box != null)
+                            {
+                                box.Controls["txtSearch"].Text = "beta";
+                                ((Button)box.Controls["btnCancel"]).PerformClick();
+                            }
+                        };
+                        timer.Start();
+                        search.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "&Find").PerformClick();
+                    }
+                    Assert.Equal("1:beta", SelectedText((UltraMessageLogTab)tabs.SelectedTab));
+                }
+            }, TaskCreationOptions.LongRunning).GetAwaiter().GetResult();
         }
 
         [Fact]

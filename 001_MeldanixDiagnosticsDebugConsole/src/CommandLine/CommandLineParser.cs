@@ -33,37 +33,36 @@ namespace Meldanix.Diagnostics.DebugConsole.CommandLine
             input.Reverse();
             Stack<string> argumentStack = new Stack<string>(input.ToList());
             // With no arguments the sentinel "-none" is returned, so the loop below is skipped.
-            string cmd = PopTop<string>(argumentStack, CMD_NONE).ToLower();
+            string cmd = PopTop<string>(argumentStack, CMD_NONE);
 
             // Help only counts as the first argument and stops all further parsing.
-            if (cmd == CMD_HELP)
+            if (cmd.ToLower() == CMD_HELP)
             {
                 arguments.ShouldDisplayHelp = true;
                 return arguments;
             }
 
-            if (cmd == CMD_CONSOLE)
+            if (cmd.ToLower() == CMD_CONSOLE)
             {
                 arguments.ShouldEnableConsoleOutput = true;
-                cmd = PopTop<string>(argumentStack, CMD_NONE).ToLower();
+                cmd = PopTop<string>(argumentStack, CMD_NONE);
             }
 
-            if (cmd != CMD_NONE)
+            if (cmd.ToLower() != CMD_NONE)
             {
                 do
                 {
-                    if (cmd == CMD_FILTER)
+                    if (cmd.ToLower() == CMD_FILTER)
                     {
                         // The filter value is taken as the next token, or empty when the list
                         // ends, which sets no filter.
                         ParseFilterValue(PopTop<string>(argumentStack, string.Empty), arguments.FilterProperties);
-                        cmd = PopTop<string>(argumentStack, string.Empty).ToLower();
+                        cmd = PopTop<string>(argumentStack, string.Empty);
                         continue;
                     }
 
-                    if (cmd == CMD_URL)
+                    if (cmd.ToLower() == CMD_URL)
                     {
-                        // Not lowercased, so the server address keeps its case.
                         cmd = PopTop<string>(argumentStack, string.Empty);
                         // A dash-prefixed token after -url is treated as the next option, leaving
                         // Server unset.
@@ -73,11 +72,11 @@ namespace Meldanix.Diagnostics.DebugConsole.CommandLine
                         }
 
                         ParseUrl(cmd, arguments);
-                        cmd = PopTop<string>(argumentStack, string.Empty).ToLower();
+                        cmd = PopTop<string>(argumentStack, string.Empty);
                         continue;
                     }
 
-                    if (!(cmd == CMD_VIEW)) //ignore, just so we can add view the file stuff.
+                    if (!(cmd.ToLower() == CMD_VIEW)) //ignore, just so we can add view the file stuff.
                     {
                         if (File.Exists(cmd))
                         {
