@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Security;
 using System.Text;
 using System.Threading;
@@ -649,11 +650,13 @@ namespace Meldanix.Diagnostics.DebugConsole
         }
 
         /// <summary>
-        /// Keeps only bytes of value 32 or more, in their original order, and maps each byte
-        /// straight to a char. For example, bytes 65, 0, 66 give "AB".
+        /// Reads the first file's name, which follows the item count and the file's flags, class
+        /// id, sizes, attributes and times (76 bytes in all) and ends at the first 0 byte. Only
+        /// bytes of value 32 or more are kept, each mapped straight to a char.
         /// </summary>
         private static String getFileName(byte[] bytes)
         {
+            bytes = bytes.Skip(76).TakeWhile(b => b != 0).ToArray();
             int real = 0;
             foreach (byte b in bytes)
             {
@@ -691,6 +694,7 @@ namespace Meldanix.Diagnostics.DebugConsole
                 {
                     // The old receiver is disposed first, so its callbacks stop feeding this form.
                     _receiver.Dispose();
+                    _receiver = null;
                 }
 
                 //Set server URL
@@ -699,7 +703,7 @@ namespace Meldanix.Diagnostics.DebugConsole
                 // check if URL is valid and not empty, prompt for new server URL if not
                 if (GetAddress(ref _serverUrl) != DialogResult.OK)
                 {
-                    // A cancelled address dialog leaves _receiver holding the disposed instance.
+                    // A cancelled address dialog leaves no receiver, so Connect makes a new one.
                     return false;
                 }
 
@@ -772,11 +776,13 @@ namespace Meldanix.Diagnostics.DebugConsole
             // status bar is then updated through Invoke.
             if (this._receiver != null)
             {
+                // The field is cleared at once, so a receiver started next is not the one stopped.
+                RemoteDiagnosticsMessageReceiver receiver = this._receiver;
+                _receiver = null;
                 Task.Run(
                     delegate()
                     {
-                        this._receiver.Stop().Wait();
-                        _receiver = null;
+                        receiver.Stop().Wait();
                         SetStatusBarFromWorker();
                     });
             }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Infragistics.Win.UltraWinDataSource;
@@ -35,6 +36,8 @@ namespace DebugConsole.Tests
                 {
                     tab.HandleMessageInvoked(DiagnosticsConsole.GetMessageFields(new Dictionary<string, object> { { "Profile", "web" }, { "Message", message } }));
                 }
+                // Only the last message has an Extra field.
+                tab.HandleMessageInvoked(DiagnosticsConsole.GetMessageFields(new Dictionary<string, object> { { "Profile", "web" }, { "Message", "three" }, { "Extra", "x" } }));
                 using (XmlWriter writer = XmlWriter.Create(path, new XmlWriterSettings { OmitXmlDeclaration = true }))
                 {
                     DefaultSerialization.TabToXml(tab, writer);
@@ -47,8 +50,9 @@ namespace DebugConsole.Tests
                 UltraMessageLogTab loaded = Assert.Single(Tabs(viewer));
                 Assert.Equal("web", loaded.Type);
                 Assert.Equal("Web", loaded.FriendlyName);
-                Assert.Equal(new object[] { "a < b & \"c\" ]]> d", "two words\nnext line" }, Column(loaded, "Message"));
-                Assert.Equal(new object[] { "web", "web" }, Column(loaded, "Profile"));
+                Assert.Equal(new object[] { "a < b & \"c\" ]]> d", "two words\nnext line", "three" }, Column(loaded, "Message"));
+                Assert.Equal(new object[] { "web", "web", "web" }, Column(loaded, "Profile"));
+                Assert.Equal(new object[] { "", "", "x" }, Column(loaded, "Extra"));
             }
             File.Delete(path);
         }
@@ -66,6 +70,26 @@ namespace DebugConsole.Tests
                 Assert.Equal(new object[] { "one", "two" }, Column(tabs[0], "Message"));
                 Assert.Equal(new object[] { "three" }, Column(tabs[1], "Message"));
             }
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void DroppedFileContentsAreSavedUnderTheirName()
+        {
+            // One file's descriptor: the item count, 72 bytes of flags, sizes (2 here) and times, then the name.
+            byte[] descriptor = new byte[76 + 260];
+            descriptor[0] = 1;
+            descriptor[4] = 0x64;
+            descriptor[5] = 0x40;
+            descriptor[72] = 2;
+            Encoding.ASCII.GetBytes("Dropped.xml").CopyTo(descriptor, 76);
+            DataObject data = new DataObject();
+            data.SetData("FileGroupDescriptor", new MemoryStream(descriptor));
+            data.SetData("FileContents", new MemoryStream(Encoding.ASCII.GetBytes("[]")));
+
+            string path = Assert.Single(DiagnosticsConsole.GetAllFilePathsFromDragDrop(new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
+            Assert.Equal(Path.GetTempPath() + "Dropped.xml", path);
+            Assert.Equal("[]", File.ReadAllText(path));
             File.Delete(path);
         }
 

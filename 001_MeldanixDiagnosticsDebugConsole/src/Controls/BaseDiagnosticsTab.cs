@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 
@@ -179,11 +180,12 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
 
         #region Actions
         /// <summary>
-        /// The raw data being dropped contains multiple 32 bit chunks containing the actual file
-        /// data, we need to strip out the padding off these 32 bits, which in ASCII are 32
+        /// The dropped descriptor holds the item count and the first file's flags, class id, sizes,
+        /// attributes and times (76 bytes in all) before its name, which ends at the first 0 byte
         /// </summary>
         private string getFileName(byte[] bytes)
         {
+            bytes = bytes.Skip(76).TakeWhile(b => b != 0).ToArray();
             // Two passes: the first counts kept bytes so the char array is exactly sized, the
             // second copies them in order.
             int length = 0;

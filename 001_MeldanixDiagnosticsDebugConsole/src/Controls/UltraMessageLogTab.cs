@@ -779,7 +779,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
 			{
 				UltraGridRow row = _grid.Selected.Cells[0].Row;
 				UltraGridColumn column = _grid.Selected.Cells[0].Column;
-				DetailView dv = new DetailView( ( row.ListObject as UltraDataRow )[column.Key].ToString() );
+				DetailView dv = new DetailView( ( row.ListObject as UltraDataRow )[column.Key]?.ToString() );
 				dv.Show();
 			}
 			else if ( _grid.ActiveCell != null )
@@ -789,7 +789,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
 				UltraDataRow cell = row.ListObject as UltraDataRow;
 				if ( cell != null )
 				{
-					DetailView dv = new DetailView( cell[column.Key].ToString() );
+					DetailView dv = new DetailView( cell[column.Key]?.ToString() );
 					dv.Show();
 				}
 			}

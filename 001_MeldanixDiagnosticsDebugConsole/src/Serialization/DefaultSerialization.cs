@@ -90,8 +90,8 @@ namespace Meldanix.Diagnostics.DebugConsole.Serialization {
                             writer.WriteStartElement("col");
                             writer.WriteAttributeString("name", col.Key);
                             // Sequence Number is read from the grid cell; every other column is
-                            // read from the bound UltraDataRow by key. A null value in either
-                            // place throws on ToString.
+                            // read from the bound UltraDataRow by key, where a value the message
+                            // never supplied is null and is written empty.
                             if (col.Key == "Sequence Number") {
                                 // URL encoding escapes ']' and '>', so the text can never contain
                                 // "]]>" and close the CDATA section early. Spaces become '+', and
@@ -99,7 +99,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Serialization {
                                 writer.WriteCData(HttpUtility.UrlEncode(row.Cells[col.Index].Value.ToString()));
                             }
                             else {
-                                writer.WriteCData(HttpUtility.UrlEncode(rowData[col.Key].ToString()));
+                                writer.WriteCData(HttpUtility.UrlEncode(rowData[col.Key]?.ToString()));
                             }
                             writer.WriteEndElement();
                         }

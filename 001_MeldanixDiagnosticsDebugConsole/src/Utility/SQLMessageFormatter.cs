@@ -103,23 +103,28 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility
                         }
                         else if (containCharacter == OpenBracket)
                         {
-                            statement.Write(OpenBracket);
+                            // The whole word is written, so "{ts" keeps its keyword and opens a
+                            // timestamp escape.
+                            tsWasFound = string.Equals(TSNoSpace, word, StringComparison.OrdinalIgnoreCase);
+                            statement.Write(word, false);
                             statement.Increment();
                         }
                         else if (containCharacter == CloseBracket)
                         {
                             // After a ts word, the closing brace stays inline instead of ending a
-                            // block.
+                            // block. Either way the whole word is written and the indent that
+                            // the opening brace began ends.
                             if(tsWasFound)
                             {
                                 tsWasFound = false;
-                                statement.Write(CloseBracket);
+                                statement.Decrement();
+                                statement.Write(word, false);
                             }
                             else
                             {
                                 statement.Decrement();
                                 statement.NewLine(); 
-                                statement.Write(CloseBracket);
+                                statement.Write(word, false);
                                 statement.NewLine();
                             }
                         }
