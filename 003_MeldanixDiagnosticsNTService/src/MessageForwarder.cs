@@ -88,7 +88,7 @@ namespace Meldanix.Diagnostics.NTService
                     var fields = ParsingUtilities.GetMessageFields(logEvent: logEvent);
                     //Grab log level if exists
                     var logLevel = LogLevel.Information;
-                    if (fields.ContainsKey(Constants.LOG_LEVEL) && !string.IsNullOrWhiteSpace(fields[Constants.LOG_LEVEL].ToString()) && System.Enum.TryParse(fields[Constants.LOG_LEVEL].ToString(), out LogLevel parsedLevel))
+                    if (fields.ContainsKey(Constants.LOG_LEVEL) && !string.IsNullOrWhiteSpace(fields[Constants.LOG_LEVEL]?.ToString()) && System.Enum.TryParse(fields[Constants.LOG_LEVEL].ToString(), out LogLevel parsedLevel))
                     {
                         logLevel = parsedLevel;
                     }

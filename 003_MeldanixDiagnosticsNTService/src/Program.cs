@@ -38,7 +38,7 @@ namespace Meldanix.Diagnostics.NTService
                     {
                         if (appSettings.TryGetValue(Constants.PORT_KEY, out var port))
                         {
-                            int.TryParse(port?.ToString(), out _port);
+                            _port = int.TryParse(port?.ToString(), out var parsedPort) ? parsedPort : _port;
                         }
 
                         if (appSettings.TryGetValue(Constants.BINDIP_KEY, out var bindIP))
