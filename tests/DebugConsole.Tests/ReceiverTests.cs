@@ -25,7 +25,7 @@ namespace DebugConsole.Tests
             url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
-            string dll = Path.Combine(bin, "../../../../../003_MeldanixDiagnosticsNTService/bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net10.0/MeldanixDiagnosticsNTService.dll");
+            string dll = Path.Combine(bin, "../../../../../MeldanixDiagnosticsNTService/bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net10.0/MeldanixDiagnosticsNTService.dll");
             Process service = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --console --urls={url}") { UseShellExecute = false });
             // Back once the service takes a post.
             for (int attempt = 0; ; attempt++)

@@ -9,8 +9,8 @@ internal class AssemblyRef
     public const string BaseResourceName = "Infragistics.Win.UltraWinGrid.ExcelExport.strings";
 
     #region Constants
-    internal const string AssemblyPrefix = "Fensarix";
-    internal const string DesignAssemblyPrefix = "Fensarix";
+    internal const string AssemblyPrefix = "Infragistics";
+    internal const string DesignAssemblyPrefix = "Infragistics";
     /// <summary>
     /// Fully qualified assembly name joined at compile time from AssemblyPrefix; the name, version
     /// or token must all match the design assembly, or it will not resolve.
@@ -19,7 +19,7 @@ internal class AssemblyRef
                                      + ", Culture=neutral, PublicKeyToken="
                                      + "7dd5c3163f2cd0cb";
 
-    internal const string AssemblyName = "Fensarix.Win.UltraWinGrid.ExcelExport.v22.2";
+    internal const string AssemblyName = "Infragistics.Win.UltraWinGrid.ExcelExport.v22.2";
 
     internal const string AssemblyProduct = AssemblyPrefix + ".Win.UltraWinGrid.ExcelExport";
 
