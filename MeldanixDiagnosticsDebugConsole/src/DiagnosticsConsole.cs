@@ -293,7 +293,7 @@ namespace Meldanix.Diagnostics.DebugConsole
                     string tag = tabControl.SelectedTab.Tag.ToString();
                     if (_lastLocationWhereTabWasSaved.ContainsKey(tag))
                     {
-                        filename = _lastLocationWhereTabWasSaved[tag].ToString();
+                        filename = _lastLocationWhereTabWasSaved[tag];
                         if (!string.IsNullOrEmpty(filename))
                         {
                             if (filename.EndsWith(".txt") || filename.EndsWith(".log"))
@@ -479,13 +479,13 @@ namespace Meldanix.Diagnostics.DebugConsole
                     Reverse = findBox.Reverse;
                 }
 
-                int rit = uTab.Find(
+                int searchResult = uTab.Find(
                     SearchString,
                     DoSearch,
                     SearchWholeWord,
                     MatchCase,
                     Reverse);
-                if (rit > 0)
+                if (searchResult > 0)
                 {
                     findNextToolStripMenuItem.Enabled = true;
                     findPreviousToolStripMenuItem.Enabled = true;
@@ -495,7 +495,7 @@ namespace Meldanix.Diagnostics.DebugConsole
                     findNextToolStripMenuItem.Enabled = false;
                     findPreviousToolStripMenuItem.Enabled = false;
 
-                    if (rit == -1)
+                    if (searchResult == -1)
                     {
                         MessageBox.Show(
                             string.Format(Strings.GetString("STR_STRINGNOTFOUND"), SearchString),
@@ -514,7 +514,7 @@ namespace Meldanix.Diagnostics.DebugConsole
             UltraMessageLogTab uTab = tabControl.SelectedTab as UltraMessageLogTab;
             if (uTab != null)
             {
-                int rit = uTab.FindNext(
+                int searchResult = uTab.FindNext(
                     SearchString,
                     DoSearch,
                     SearchWholeWord,
@@ -522,7 +522,7 @@ namespace Meldanix.Diagnostics.DebugConsole
                     Reverse);
 
                 // Any negative result counts as not found.
-                if (rit < 0)
+                if (searchResult < 0)
                 {
                     MessageBox.Show(
                         string.Format(Strings.GetString("STR_STRINGNOTFOUND"), SearchString),
@@ -539,13 +539,13 @@ namespace Meldanix.Diagnostics.DebugConsole
         {
             if (tabControl.SelectedTab as UltraMessageLogTab != null)
             {
-                int rit = (tabControl.SelectedTab as UltraMessageLogTab).FindPrev(
+                int searchResult = (tabControl.SelectedTab as UltraMessageLogTab).FindPrev(
                     SearchString,
                     DoSearch,
                     SearchWholeWord,
                     MatchCase,
                     Reverse);
-                if (rit < 0)
+                if (searchResult < 0)
                 {
                     MessageBox.Show(
                         string.Format(Strings.GetString("STR_STRINGNOTFOUND"), SearchString),
@@ -841,7 +841,7 @@ namespace Meldanix.Diagnostics.DebugConsole
                 return;
             }
 
-            foreach (Dictionary<string, object> messageFields in DeserializeEvents(e.Message.ToString()))
+            foreach (Dictionary<string, object> messageFields in DeserializeEvents(e.Message))
             {
                 Dictionary<string, object> logEvent = GetMessageFields(messageFields);
 
@@ -863,12 +863,12 @@ namespace Meldanix.Diagnostics.DebugConsole
             BaseDiagnosticsTab messageTab = null;
 
             object token;
-            messageFields.TryGetValue("Profile", out token);
+            messageFields.TryGetValue(UltraMessageLogTab.PROFILE, out token);
             // A missing or empty Profile is routed to a tab named "undefined". A Profile that is
             // not a string would throw on this cast.
             if (string.IsNullOrEmpty((string)token))
             {
-                token = "undefined";
+                token = UltraMessageLogTab.UNDEFINED;
             }
             else
             {
@@ -921,11 +921,11 @@ namespace Meldanix.Diagnostics.DebugConsole
         internal static Dictionary<string, object> GetMessageFields(Dictionary<string, object> logEvent)
         {
             object renderedMessage;
-            if (!logEvent.TryGetValue("RenderedMessage", out renderedMessage))
+            if (!logEvent.TryGetValue(UltraMessageLogTab.RENDERED_MESSAGE, out renderedMessage))
             {
               // If neither key exists, renderedMessage stays null and the event is used as it
               // arrived.
-              logEvent.TryGetValue("Message", out renderedMessage);
+              logEvent.TryGetValue(UltraMessageLogTab.MESSAGE, out renderedMessage);
             }
 
             var strMessage = renderedMessage?.ToString();
@@ -947,34 +947,34 @@ namespace Meldanix.Diagnostics.DebugConsole
             catch (Exception)
             {
                 fields = logEvent;
-                if (!fields.ContainsKey("Profile"))
+                if (!fields.ContainsKey(UltraMessageLogTab.PROFILE))
                 {
-                    fields["Profile"] = "undefined";
+                    fields[UltraMessageLogTab.PROFILE] = UltraMessageLogTab.UNDEFINED;
                 }
             }
 
             // SEQUENCE_NUMBER is static and incremented atomically. IDs therefore stay unique
             // across all consoles and receiver threads, even when events arrive together. The
             // boxed value is an int, which the cast in the index call below relies on.
-            fields["__UNIQUEID__"] = Interlocked.Increment(ref SEQUENCE_NUMBER);
+            fields[UltraMessageLogTab.UNIQUE_ID] = Interlocked.Increment(ref SEQUENCE_NUMBER);
             // This is the local arrival time, separate from the sender's Timestamp.
-            fields["ReceivedTime"] = DateTimeOffset.Now;
-            if (fields.ContainsKey("Timestamp"))
+            fields[UltraMessageLogTab.RECEIVED_TIME] = DateTimeOffset.Now;
+            if (fields.ContainsKey(UltraMessageLogTab.TIMESTAMP))
             {
                 // A plain DateTime is wrapped for display. Only a value that is a DateTimeOffset
                 // at the next check is added to the timestamp index.
-                if (fields["Timestamp"] is DateTime)
+                if (fields[UltraMessageLogTab.TIMESTAMP] is DateTime)
                 {
-                    fields["Timestamp"] = new FormattedDateTimeOffset((DateTimeOffset)(DateTime)fields["Timestamp"]);
+                    fields[UltraMessageLogTab.TIMESTAMP] = new FormattedDateTimeOffset((DateTimeOffset)(DateTime)fields[UltraMessageLogTab.TIMESTAMP]);
                 }
 
-                if (fields["Timestamp"] is DateTimeOffset)
+                if (fields[UltraMessageLogTab.TIMESTAMP] is DateTimeOffset)
                 {
                     // The index is keyed by timestamp plus unique ID. Two events with the same
                     // timestamp still get distinct entries.
                     _timeStampIndex.Add(
-                        (DateTimeOffset)fields["Timestamp"],
-                        (int)fields["__UNIQUEID__"]);
+                        (DateTimeOffset)fields[UltraMessageLogTab.TIMESTAMP],
+                        (int)fields[UltraMessageLogTab.UNIQUE_ID]);
                 }
             }
 
@@ -1019,10 +1019,10 @@ namespace Meldanix.Diagnostics.DebugConsole
                 // the text still lands on the "undefined" tab.
                 messageDictionary = new[] { new Dictionary<string, object>
                 {
-                    {"RenderedMessage", JsonConvert.SerializeObject(new Dictionary<string, object>
+                    {UltraMessageLogTab.RENDERED_MESSAGE, JsonConvert.SerializeObject(new Dictionary<string, object>
                     {
-                        {"Profile", "undefined"},
-                        {"Message", messageText}
+                        {UltraMessageLogTab.PROFILE, UltraMessageLogTab.UNDEFINED},
+                        {UltraMessageLogTab.MESSAGE, messageText}
                     })}                    
                 }};
             }
@@ -2168,14 +2168,14 @@ namespace Meldanix.Diagnostics.DebugConsole
             SetScrollingOnSelectedTab();
 
             // enable/disable find controls
-            bool found = control.SelectedTab as UltraMessageLogTab != null;
+            bool isMessageLogTab = control.SelectedTab as UltraMessageLogTab != null;
 
-            findToolStripMenuItem.Enabled = found;
+            findToolStripMenuItem.Enabled = isMessageLogTab;
             findNextToolStripMenuItem.Enabled = false;
             findPreviousToolStripMenuItem.Enabled = false;
 
-            saveAsToolStripMenuItem.Enabled = found;
-            saveToolStripMenuItem.Enabled = found;
+            saveAsToolStripMenuItem.Enabled = isMessageLogTab;
+            saveToolStripMenuItem.Enabled = isMessageLogTab;
             enableDetailViewOption(false);
 
             Cursor.Current = Cursors.Default;

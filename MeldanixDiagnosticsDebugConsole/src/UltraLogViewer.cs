@@ -96,9 +96,9 @@ namespace Meldanix.Diagnostics.DebugConsole
                 Dictionary<string, object> logEvent = DiagnosticsConsole.GetMessageFields(messageFields);
 
                 object token;
-                logEvent.TryGetValue("Profile", out token);
+                logEvent.TryGetValue(UltraMessageLogTab.PROFILE, out token);
                 string profile = string.IsNullOrEmpty((string)token)
-                    ? "undefined"
+                    ? UltraMessageLogTab.UNDEFINED
                     : UtilityMethods.TrimData((string)token);
 
                 UltraMessageLogTab tab;

@@ -69,7 +69,7 @@ namespace Meldanix.Diagnostics.NTService
             var allowDiagnostics = _configuration.GetValue<bool>(Constants.ALLOW_DIAGNOSTICS_CONSOLE, true);
             if (allowDiagnostics)
             {
-                await _hubContext.Clients.All.SendAsync("ReceiveMessage", message);
+                await _hubContext.Clients.All.SendAsync(Constants.RECEIVE_MESSAGE, message);
             }
         }
 
@@ -123,21 +123,21 @@ namespace Meldanix.Diagnostics.NTService
         internal bool AttachAndCheckForwardedIP(Dictionary<string, object> fields)
         {
             var serverIp = OnBaseContext.Current.UserIPAddress;
-            HashSet<string> hashSet = null;
+            HashSet<string> forwardedBy = null;
             if (fields.TryGetValue(Constants.FORWARDED_BY, out object existingForwards))
             {
                 //convert to set
-                hashSet = (existingForwards as JArray)?.ToObject<HashSet<string>>();
-                if (hashSet?.Contains(serverIp) == true)
+                forwardedBy = (existingForwards as JArray)?.ToObject<HashSet<string>>();
+                if (forwardedBy?.Contains(serverIp) == true)
                 {
                     return true;
                 }
             }
 
-            hashSet = hashSet ?? new HashSet<string>();
-            hashSet.Add(serverIp);
+            forwardedBy = forwardedBy ?? new HashSet<string>();
+            forwardedBy.Add(serverIp);
 
-            fields[Constants.FORWARDED_BY] = hashSet;
+            fields[Constants.FORWARDED_BY] = forwardedBy;
 
             return false;
         }

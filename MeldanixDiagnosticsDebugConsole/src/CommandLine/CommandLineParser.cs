@@ -25,13 +25,12 @@ namespace Meldanix.Diagnostics.DebugConsole.CommandLine
                 return arguments;
             }
 
-            List<string> input;
-            input = new List<string>(args);
+            List<string> input = new List<string>(args);
 
             // Reversed so the stack pops the first argument first; e.g. "-console -url x" pops
             // "-console", then "-url".
             input.Reverse();
-            Stack<string> argumentStack = new Stack<string>(input.ToList());
+            Stack<string> argumentStack = new Stack<string>(input);
             // With no arguments the sentinel "-none" is returned, so the loop below is skipped.
             string cmd = PopTop<string>(argumentStack, CMD_NONE);
 
@@ -115,14 +114,14 @@ namespace Meldanix.Diagnostics.DebugConsole.CommandLine
         /// <summary>
         /// Falls back to the saved preference when the address is empty.
         /// </summary>
-        internal static void ParseUrl(string command, CommandLineArguments arguments)
+        internal static void ParseUrl(string url, CommandLineArguments arguments)
         {
             //set default
             arguments.Server = Preferences.Default.ServerUrl;
 
-            if (!string.IsNullOrEmpty(command))
+            if (!string.IsNullOrEmpty(url))
             {
-                arguments.Server = command;
+                arguments.Server = url;
             }
         }
 

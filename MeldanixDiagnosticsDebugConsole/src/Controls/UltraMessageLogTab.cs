@@ -786,10 +786,10 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
 			{
 				UltraGridRow row = _grid.ActiveCell.Row;
 				UltraGridColumn column = _grid.ActiveCell.Column;
-				UltraDataRow cell = row.ListObject as UltraDataRow;
-				if ( cell != null )
+				UltraDataRow dataRow = row.ListObject as UltraDataRow;
+				if ( dataRow != null )
 				{
-					DetailView dv = new DetailView( cell[column.Key]?.ToString() );
+					DetailView dv = new DetailView( dataRow[column.Key]?.ToString() );
 					dv.Show();
 				}
 			}
@@ -919,8 +919,6 @@ namespace Meldanix.Diagnostics.DebugConsole.Controls
 
 		protected void checkForScroll()
 		{
-			object gridLock = _grid.DataSource;
-
 			if ( !scrolledToBottom
 				 && autoscrolling )
 			{

@@ -92,7 +92,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Serialization {
                             // Sequence Number is read from the grid cell; every other column is
                             // read from the bound UltraDataRow by key, where a value the message
                             // never supplied is null and is written empty.
-                            if (col.Key == "Sequence Number") {
+                            if (col.Key == UltraMessageLogTab.SEQUENCE_NUMBER) {
                                 // URL encoding escapes ']' and '>', so the text can never contain
                                 // "]]>" and close the CDATA section early. Spaces become '+', and
                                 // readers must UrlDecode.

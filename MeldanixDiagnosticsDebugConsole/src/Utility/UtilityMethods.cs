@@ -36,7 +36,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility {
         [ExcludeFromCodeCoverage]
         public static void ReconnectingDialog() {
             System.Diagnostics.EventLog.WriteEntry("Application", ReconnectingErrorText);
-            // MessageBox.Show blocks until the box is dismissed, so the flag keeps a second box
+            // MessageBox.Show blocks until the box is dismissed, so the visibleItemBelow keeps a second box
             // from opening while one is still open. The event log entry above is written on every
             // call.
             if (!IsReconnectMessageVisible) {
@@ -68,18 +68,18 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility {
         [ExcludeFromCodeCoverage]
         public static void RemoveSeparators(ContextMenu contextmenu) {
             if (contextmenu == null) return;
-            bool flag = false;
+            bool visibleItemBelow = false;
             // remove separator if it is the last item, or not-visible or preceded by a visible separator.
             for (int i = contextmenu.MenuItems.Count - 1; i >= 0; i--) {
                 var current = contextmenu.MenuItems[i];
                 if (current.Text != SeparatorText) {
                     if (current.Visible)
-                        flag = true;
+                        visibleItemBelow = true;
                 }
-                else if (!flag)
+                else if (!visibleItemBelow)
                     current.Visible = false;
                 else if (current.Visible)
-                    flag = false;
+                    visibleItemBelow = false;
             }
             // remove separator if it is the first item.
             if (contextmenu.MenuItems.Count > 0 && contextmenu.MenuItems[0].Text == SeparatorText)

@@ -13,7 +13,7 @@ namespace Meldanix.Diagnostics.NTService.Controllers
         /// <returns></returns>
         public async Task ForwardMessage(string jsonEncodedMessage)
         {
-            await Clients.All.SendAsync("ReceiveMessage", jsonEncodedMessage);
+            await Clients.All.SendAsync(Constants.RECEIVE_MESSAGE, jsonEncodedMessage);
         }
     }
 }

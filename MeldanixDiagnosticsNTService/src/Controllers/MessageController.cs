@@ -24,8 +24,7 @@ namespace Meldanix.Diagnostics.NTService.Controllers
             string message = null;
             using (StreamReader reader = new StreamReader(Request.Body, Encoding.UTF8))
             {
-                var content = await reader.ReadToEndAsync();
-                message = content;
+                message = await reader.ReadToEndAsync();
             }
 
             await _forwarder.ForwardMessage(message);
