@@ -36,7 +36,7 @@ namespace Meldanix.Diagnostics.DebugConsole.Utility {
         [ExcludeFromCodeCoverage]
         public static void ReconnectingDialog() {
             System.Diagnostics.EventLog.WriteEntry("Application", ReconnectingErrorText);
-            // MessageBox.Show blocks until the box is dismissed, so the visibleItemBelow keeps a second box
+            // MessageBox.Show blocks until the box is dismissed, so the flag keeps a second box
             // from opening while one is still open. The event log entry above is written on every
             // call.
             if (!IsReconnectMessageVisible) {
